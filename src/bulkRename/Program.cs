@@ -22,7 +22,7 @@ namespace bulkRename
             if( rootFolder == null || CommandLine["c"] == null || CommandLine["n"] == null)
             {
                 string progNameShort = Process.GetCurrentProcess().MainModule.FileName;
-                progNameShort = progNameShort.Substring(progNameShort.LastIndexOf('\\') + 1);
+                progNameShort = progNameShort.Substring(progNameShort.LastIndexOf(Path.DirectorySeparatorChar) + 1);
 
                 Console.Out.WriteLine("Syntax: " + progNameShort + " [-r=\"<folder>\"] [-t] -c=\"<regex>\" -n=\"<regex>\"");
                 Console.Out.WriteLine("Options:");
@@ -48,8 +48,8 @@ namespace bulkRename
             }
 
 
-            // Remove trailing backslashes
-            if (rootFolder.EndsWith(@"\")) rootFolder = rootFolder.Substring(0, rootFolder.Length-1);
+            // Remove a trailing separator
+            if (rootFolder.EndsWith(Path.DirectorySeparatorChar)) rootFolder = rootFolder.Substring(0, rootFolder.Length-1);
 
             string[] files = null;
 
@@ -86,7 +86,7 @@ namespace bulkRename
 
 
                     // The +1 skips the separator after the root. Example: root "C:\pics" and file
-                    // "C:\pics\a.jpg" give "a.jpg". This is why the trailing backslash was removed
+                    // "C:\pics\a.jpg" give "a.jpg". This is why the trailing separator was removed
                     // above.
                     string oldFilename = file.Substring(rootFolder.Length+1);  // remove the root part, to make more readable
                     string newFilename = newName.Substring(rootFolder.Length + 1);

@@ -49,7 +49,7 @@ namespace bulkRename.Tests
         public void TestOnlyListsMatchingFilesAndRenamesNothing()
         {
             Make("a.jpeg", "b.jpeg", "c.png");
-            string output = Run("-r=" + folder, "-t", @"-c=(.*)\.jpeg$", "-n=$1.jpg");
+            string output = Run("-r=" + folder + Path.DirectorySeparatorChar, "-t", @"-c=(.*)\.jpeg$", "-n=$1.jpg");
 
             Assert.Contains("*** TEST ONLY, WILL NOT RENAME ***", output);
             Assert.Contains("a.jpeg ==> a.jpg", output);
