@@ -87,9 +87,9 @@ namespace bulkRename
 
                     // The +1 skips the separator after the root. Example: root "C:\pics" and file
                     // "C:\pics\a.jpg" give "a.jpg". This is why the trailing separator was removed
-                    // above.
+                    // above. A new name outside the root is shown whole.
                     string oldFilename = file.Substring(rootFolder.Length+1);  // remove the root part, to make more readable
-                    string newFilename = newName.Substring(rootFolder.Length + 1);
+                    string newFilename = newName.StartsWith(rootFolder + Path.DirectorySeparatorChar, StringComparison.Ordinal) ? newName.Substring(rootFolder.Length + 1) : newName;
 
                     Console.Out.WriteLine(oldFilename + " ==> " + newFilename);
 

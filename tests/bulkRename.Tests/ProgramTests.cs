@@ -68,6 +68,14 @@ namespace bulkRename.Tests
             Assert.True(Exists("a.jpg") && Exists("b.jpg") && Exists("c.png"));
             Assert.False(Exists("a.jpeg") || Exists("b.jpeg"));
             Assert.Contains("* Files renamed: 2", output);
+
+            // A new name outside the root, shorter than the root's path, is shown whole and moved.
+            string sub = Path.Combine(folder, "subfolder"), moved = Path.Combine(folder, "d.jpg");
+            Directory.CreateDirectory(sub);
+            Make(Path.Combine("subfolder", "d.jpeg"));
+            output = Run("-r=" + sub, @"-c=^.*\.jpeg$", "-n=" + moved);
+            Assert.Contains("d.jpeg ==> " + moved, output);
+            Assert.True(Exists("d.jpg"));
         }
 
         [Fact]
